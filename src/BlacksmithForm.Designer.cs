@@ -762,11 +762,13 @@ namespace BriveRa
             this.checkListNoEnchantWeapons.Name = "checkListNoEnchantWeapons";
             this.checkListNoEnchantWeapons.Size = new System.Drawing.Size(177, 64);
             this.checkListNoEnchantWeapons.TabIndex = 10;
+            this.checkListNoEnchantWeapons.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.checkListNoEnchant_ItemCheck);
             this.checkListNoEnchantArmors.FormattingEnabled = true;
             this.checkListNoEnchantArmors.Location = new System.Drawing.Point(6, 159);
             this.checkListNoEnchantArmors.Name = "checkListNoEnchantArmors";
             this.checkListNoEnchantArmors.Size = new System.Drawing.Size(177, 64);
             this.checkListNoEnchantArmors.TabIndex = 9;
+            this.checkListNoEnchantArmors.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.checkListNoEnchant_ItemCheck);
             this.checkUseEnchantment.AutoSize = true;
             this.checkUseEnchantment.Checked = true;
             this.checkUseEnchantment.CheckState = System.Windows.Forms.CheckState.Checked;

@@ -259,6 +259,12 @@ namespace BriveRa
             checkListNoEnchantArmors.Enabled = tof;
             checkListNoEnchantWeapons.Enabled = tof;                      
         }
+        //Check lists for equipment that cannot be enchanted
+        private void checkListNoEnchant_ItemCheck(object sender, ItemCheckEventArgs e)
+        {
+            List<RpgObject> list = (sender == checkListNoEnchantWeapons ? Weapons : Armors);
+            list[e.Index].NoEnchant = (e.NewValue == CheckState.Checked);
+        }
         //Create a new script from current configuration
         private void buttonGenerate_Click(object sender, EventArgs e)
         {
@@ -561,6 +567,10 @@ namespace BriveRa
             Weapons.Clear();
             Armors.Clear();
             Items.Clear();
+            States.Clear();
+            Elements.Clear();
+            IndexMemory = new int[] { -1, -1, -1 };
+            listBoxData.SelectedIndex = -1;
             //Parse the cache, save to lists
             string line;
             short section = 0;  //0 = Weapons, 1 = Armors, 2 = Items
@@ -788,7 +798,7 @@ namespace BriveRa
             script.AppendLine("#         w = [ WEAPON_IDS ]    (Use as many as needed, separate with commas)");
             script.AppendLine("#         a = [ ARMOR_IDS ] ");
             script.AppendLine("#         i = [ ITEM_IDS ]");
-            script.AppendLine("#         $scene = Scene_BlackSmith.new(w, a, i)");
+            script.AppendLine("#         $scene = Scene_Blacksmith.new(w, a, i)");
             script.AppendLine("#");
             script.AppendLine("#   - All IDs that you included in the script call for items will be be ");
             script.AppendLine("#     available for forging in that shop.");
@@ -1044,7 +1054,7 @@ namespace BriveRa
                 script.AppendLine("    return [0, 0]");
             script.AppendLine("  end");
             if (checkUseEnchantment.Checked == false)
-                return Convert.ToString(script);
+                return getConfigEnd(script);
             script.AppendLine("");
             script.AppendLine("  #-----------------------------------------------------------------------------");
             script.AppendLine("  # ENCHANT DATABASE");
@@ -1160,6 +1170,10 @@ namespace BriveRa
             else
                 script.AppendLine("    return 0");
             script.AppendLine("  end");
+            return getConfigEnd(script);
+        }
+        private string getConfigEnd(StringBuilder script)
+        {
             script.AppendLine("");
             script.AppendLine("#===============================================================================");
             script.AppendLine("#                              END CONFIGURATION");
@@ -1242,7 +1256,7 @@ namespace BriveRa
         {
         string build = string.Format("    when {0} then [", item.Id);
         foreach (int[] se in (mode ? item.States : item.Elements))
-            build += string.Format("[{0}, {1}], ", se[0], se[1]);
+            build += string.Format("[{0}, {1}], ", se[1], se[0]);
         build = build.TrimEnd(endTrim);
         return build + "]";
         }

@@ -136,9 +136,9 @@ namespace BriveRa
             // id.
             string[] allLines =
             {
-                "w = (1..$data_weapons.size).to_a",
-                "a = (1..$data_armors.size).to_a",
-                "i = (1..$data_items.size).to_a"
+                "w = (1...$data_weapons.size).to_a",
+                "a = (1...$data_armors.size).to_a",
+                "i = (1...$data_items.size).to_a"
             };
             string[] openers = { "w = [", "a = [", "i = [" };
             string[] emptyLines = { "w = []", "a = []", "i = []" };
