@@ -145,14 +145,7 @@ class Scene_Blacksmith
   # * Extracting
   #--------------------------------------------------------------------------
   def extract_list
-    list = []
-    for type in 0...3
-      data = Blacksmith.data(type)
-      for id in 1...data.size
-        list.push([type, id]) if can_extract?(type, id)
-      end
-    end
-    return list
+    return list_of([0, 1, 2]) {|type, id| can_extract?(type, id) }
   end
 
   def can_extract?(type, id)
@@ -178,14 +171,7 @@ class Scene_Blacksmith
 
   # The weapons and armors held that may be enchanted.
   def equipment_list
-    list = []
-    for type in 0...2
-      data = Blacksmith.data(type)
-      for id in 1...data.size
-        list.push([type, id]) if enchantable?(type, id)
-      end
-    end
-    return list
+    return list_of([0, 1]) {|type, id| enchantable?(type, id) }
   end
 
   def enchantable?(type, id)
@@ -202,11 +188,7 @@ class Scene_Blacksmith
 
   # The items held that enchant something.
   def enchant_item_list
-    list = []
-    for id in 1...$data_items.size
-      list.push([2, id]) if enchanting? && $game_party.item_number(id) > 0 && enchant_data?(id)
-    end
-    return list
+    return list_of([2]) {|type, id| enchanting? && Blacksmith.number(2, id) > 0 && enchant_data?(id) }
   end
 
   def can_enchant?(type, id, item_id)
@@ -249,6 +231,18 @@ class Scene_Blacksmith
     end
     sets.each {|set| set.delete(state_id) }
     sets[value == 1 ? 0 : 1].push(state_id) if value != 0
+  end
+
+  # The [TYPE, ID] pairs of the game's objects of these types that the block accepts.
+  def list_of(types)
+    list = []
+    types.each do |type|
+      data = Blacksmith.data(type)
+      for id in 1...data.size
+        list.push([type, id]) if yield(type, id)
+      end
+    end
+    return list
   end
 
   def buzzer
