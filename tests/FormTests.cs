@@ -345,6 +345,7 @@ namespace BriveRa.Tests
                     "You must first select an item to remove." }, messages);
 
                 // OK with nothing chosen keeps each dialog open; Cancel then adds nothing.
+                Ui.Click(form, "buttonItem_Click");
                 Ui.Get<ListBox>(form, "listBoxData").SelectedIndex = 0;
                 foreach (string handler in new[] { "buttonArmorAdd_Click", "buttonStateAdd_Click" })
                 {
@@ -356,15 +357,12 @@ namespace BriveRa.Tests
                         stayedOpen = d.Visible;
                         d.Close();
                     });
-                    if (handler == "buttonStateAdd_Click")
-                        Ui.Click(form, "buttonItem_Click");
-                    Ui.Get<ListBox>(form, "listBoxData").SelectedIndex = 0;
                     Ui.Click(form, handler);
                     Assert.True(stayedOpen);
                 }
                 Assert.Equal("No item is selected.", messages[2]);
                 Assert.Equal("No item is selected.", messages[3]);
-                Assert.Empty(Data(form, 0)[0].ArmorReq);
+                Assert.Empty(Data(form, 2)[0].ArmorReq);
                 Assert.Empty(Data(form, 2)[0].States);
                 form.Close();
             });

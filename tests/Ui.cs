@@ -44,11 +44,6 @@ namespace BriveRa.Tests
             return (T)target.GetType().GetField(name, All).GetValue(target);
         }
 
-        public static void Set(object target, string name, object value)
-        {
-            target.GetType().GetField(name, All).SetValue(target, value);
-        }
-
         public static object Call(object target, string name, params object[] args)
         {
             try { return target.GetType().GetMethod(name, All).Invoke(target, args); }
