@@ -402,7 +402,8 @@ namespace BriveRa
         private void buttonAbout_Click(object sender, EventArgs e)
         {
             AboutBox box = new AboutBox();
-            box.ShowDialog();
+            try { box.ShowDialog(); }
+            finally { box.Dispose(); }
         }
         //Save the bundled demo to disk
         private void buttonDemo_Click(object sender, EventArgs e)
@@ -420,11 +421,10 @@ namespace BriveRa
                  DialogResult result = saveFileDialog.ShowDialog();
                  if (result == DialogResult.OK)
                  {
-                     Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("BriveRa.BlacksmithDemo.zip");
-                     FileStream write = new FileStream(saveFileDialog.FileName, FileMode.Create);
-                     for (int i = 0; i < stream.Length; i++)
-                         write.WriteByte((byte)stream.ReadByte());
-                     write.Close();
+                     using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("BriveRa.BlacksmithDemo.zip"))
+                     using (FileStream write = new FileStream(saveFileDialog.FileName, FileMode.Create))
+                         for (int i = 0; i < stream.Length; i++)
+                             write.WriteByte((byte)stream.ReadByte());
                  }
              }
              finally { saveFileDialog.Dispose(); }
@@ -495,6 +495,7 @@ namespace BriveRa
                       GoldWord = read.GoldWord;
                       TypeIndex = read.TypeIndex;
                       CacheImported = read.CacheImported;
+                      listBoxData.SelectedIndex = -1;
                       refreshAllLists();
                       Refresh();
                   }
@@ -1359,8 +1360,16 @@ namespace BriveRa
                 string ownAssembly = Assembly.GetExecutingAssembly().GetName().Name;
                 if (new AssemblyName(assemblyName).Name == ownAssembly)
                     return null;
-                if (typeName.StartsWith("System.Collections.Generic.List`1[[", StringComparison.Ordinal)
-                    || Array.IndexOf(allowedTypes, typeName) >= 0)
+                string listPrefix = "System.Collections.Generic.List`1[[";
+                if (typeName.StartsWith(listPrefix, StringComparison.Ordinal))
+                {
+                    //A list only of this program's own types or of the types above, none of them generic
+                    string[] element = typeName.Substring(listPrefix.Length).Split(',');
+                    if (element.Length > 1 && element[0].IndexOf('`') < 0
+                        && (element[1].Trim() == ownAssembly || Array.IndexOf(allowedTypes, element[0]) >= 0))
+                        return null;
+                }
+                else if (Array.IndexOf(allowedTypes, typeName) >= 0)
                     return null;
                 throw new SerializationException("Unexpected type in configuration file: " + typeName);
             }

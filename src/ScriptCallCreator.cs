@@ -123,7 +123,8 @@ namespace BriveRa
         private void buttonGenerate_Click(object sender, EventArgs e)
         {
             ShowScript dialog = new ShowScript(getForgeItems(), 2);
-            dialog.ShowDialog();
+            try { dialog.ShowDialog(); }
+            finally { dialog.Dispose(); }
         }
 
         private string getForgeItems()

@@ -282,16 +282,19 @@ namespace BriveRa.Tests
                 Assert.Equal("Potion", Ui.Get<ListBox>(loaded, "listBoxData").Items[0]);
                 Assert.True(Ui.Get<bool>(loaded, "CacheImported"));
 
-                // A file holding another type is refused and changes nothing.
-                string foreign = Path.Combine(Ui.TempDir(), "other.zr0");
-                using (FileStream file = File.Create(foreign))
-                    new BinaryFormatter().Serialize(file, new System.Collections.ArrayList { "x" });
-                string message = null;
-                Ui.AnswerFileDialog(foreign);
-                Ui.Answer(f => f.GetType().Name == "MessageBoxForm", f => { message = Ui.MessageText(f); f.Close(); });
-                Ui.Click(loaded, "buttonLoad_Click");
-                Assert.Contains("Unexpected type in configuration file: System.Collections.ArrayList", message);
-                Assert.Equal(after, Ui.Generate(loaded));
+                // A file holding another type, or a list of another type, is refused and changes nothing.
+                foreach (object other in new object[] { new System.Collections.ArrayList { "x" }, new List<Version>() })
+                {
+                    string foreign = Path.Combine(Ui.TempDir(), "other.zr0");
+                    using (FileStream file = File.Create(foreign))
+                        new BinaryFormatter().Serialize(file, other);
+                    string message = null;
+                    Ui.AnswerFileDialog(foreign);
+                    Ui.Answer(f => f.GetType().Name == "MessageBoxForm", f => { message = Ui.MessageText(f); f.Close(); });
+                    Ui.Click(loaded, "buttonLoad_Click");
+                    Assert.Contains("Unexpected type in configuration file: " + other.GetType().FullName, message);
+                    Assert.Equal(after, Ui.Generate(loaded));
+                }
                 loaded.Close();
             });
         }
