@@ -80,7 +80,7 @@ namespace BriveRa.Tests
             return Answer(f => f is T, f => answer((T)f));
         }
 
-        // Message boxes: the form whose caption is given; reads its text and closes it.
+        // Message boxes: the form whose caption is given; closes it with result.
         public static List<Form> AnswerMessage(string caption, DialogResult result = DialogResult.OK)
         {
             return Answer(f => f.Text == caption, f => { f.DialogResult = result; f.Close(); });
