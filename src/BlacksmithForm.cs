@@ -891,7 +891,7 @@ namespace BriveRa
             script.AppendLine("  #   below for a few examples.");
             script.AppendLine("  #-----------------------------------------------------------------------------");
             script.AppendLine("  def self.weapon_forges(id)");
-            if (confugurationDefined(true, 0))
+            if (configurationDefined(true, 0))
             {
                 script.AppendLine("    return case id");
                 foreach (RpgObject item in Weapons)
@@ -906,7 +906,7 @@ namespace BriveRa
             script.AppendLine("  end");
             script.AppendLine("");
             script.AppendLine("  def self.armor_forges(id)");
-            if (confugurationDefined(true, 1))
+            if (configurationDefined(true, 1))
             {
                 script.AppendLine("    return case id");
                 foreach (RpgObject item in Armors)
@@ -921,7 +921,7 @@ namespace BriveRa
             script.AppendLine("  end");
             script.AppendLine("");
             script.AppendLine("  def self.item_forges(id)");
-            if (confugurationDefined(true, 2))
+            if (configurationDefined(true, 2))
             {
                 script.AppendLine("    return case id");
                 foreach (RpgObject item in Items)
@@ -944,7 +944,7 @@ namespace BriveRa
             script.AppendLine("  # empty array to have it return no items, though it can still return gold.");
             script.AppendLine("  #-----------------------------------------------------------------------------");
             script.AppendLine("  def self.weapon_extractions(id)");
-            if (confugurationDefined(false, 0))
+            if (configurationDefined(false, 0))
             {
                 script.AppendLine("    return case id");
                 foreach (RpgObject item in Weapons)
@@ -961,7 +961,7 @@ namespace BriveRa
             script.AppendLine("  end");
             script.AppendLine("");
             script.AppendLine("  def self.armor_extractions(id)");
-            if (confugurationDefined(false, 1))
+            if (configurationDefined(false, 1))
             {
                 script.AppendLine("    return case id");
                 foreach (RpgObject item in Armors)
@@ -978,7 +978,7 @@ namespace BriveRa
             script.AppendLine("  end");
             script.AppendLine("");
             script.AppendLine("  def self.item_extractions(id)");
-            if (confugurationDefined(false, 2))
+            if (configurationDefined(false, 2))
             {
                 script.AppendLine("    return case id");
                 foreach (RpgObject item in Items)
@@ -1212,8 +1212,7 @@ namespace BriveRa
         }
         private string getRPGListString(int type, int[] item)
         {
-            string add = string.Format("[{0}] {1}  x{2}", item[0], Database[type][item[0] - 1].Name, item[1]);
-            return add;
+            return string.Format("[{0}] {1}  x{2}", item[0], Database[type][item[0] - 1].Name, item[1]);
         }
         private string getGoldString(RpgObject item)
         {
@@ -1287,7 +1286,7 @@ namespace BriveRa
                 listIndex = (checker ? listForgeItem.SelectedIndex : listExtractItem.SelectedIndex);
             return (listIndex >= 0);
         }
-        private bool confugurationDefined(bool forging, int type)
+        private bool configurationDefined(bool forging, int type)
         {
             bool aDef = false;
             foreach (RpgObject item in Database[type])
