@@ -79,7 +79,7 @@ namespace BriveRa
             this.numStatsAtk = new System.Windows.Forms.NumericUpDown();
             this.tabMisc = new System.Windows.Forms.TabPage();
             this.linkLabelCP = new System.Windows.Forms.LinkLabel();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelVisitOnline = new System.Windows.Forms.Label();
             this.buttonDemo = new System.Windows.Forms.Button();
             this.buttonAbout = new System.Windows.Forms.Button();
             this.buttonScriptCall = new System.Windows.Forms.Button();
@@ -685,7 +685,7 @@ namespace BriveRa
             this.numStatsAtk.TabIndex = 0;
             this.numStatsAtk.ValueChanged += new System.EventHandler(this.numAtk_Changed);
             this.tabMisc.Controls.Add(this.linkLabelCP);
-            this.tabMisc.Controls.Add(this.label1);
+            this.tabMisc.Controls.Add(this.labelVisitOnline);
             this.tabMisc.Controls.Add(this.buttonDemo);
             this.tabMisc.Controls.Add(this.buttonAbout);
             this.tabMisc.Controls.Add(this.buttonScriptCall);
@@ -707,12 +707,12 @@ namespace BriveRa
             this.linkLabelCP.TabStop = true;
             this.linkLabelCP.Text = "www.scripts.example";
             this.linkLabelCP.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelCP_Click);
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(214, 300);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(72, 13);
-            this.label1.TabIndex = 13;
-            this.label1.Text = "Visit online at:";
+            this.labelVisitOnline.AutoSize = true;
+            this.labelVisitOnline.Location = new System.Drawing.Point(214, 300);
+            this.labelVisitOnline.Name = "labelVisitOnline";
+            this.labelVisitOnline.Size = new System.Drawing.Size(72, 13);
+            this.labelVisitOnline.TabIndex = 13;
+            this.labelVisitOnline.Text = "Visit online at:";
             this.buttonDemo.Location = new System.Drawing.Point(213, 227);
             this.buttonDemo.Name = "buttonDemo";
             this.buttonDemo.Size = new System.Drawing.Size(123, 23);
@@ -1152,6 +1152,6 @@ namespace BriveRa
         private System.Windows.Forms.Button buttonAbout;
         private System.Windows.Forms.Button buttonDemo;
         private System.Windows.Forms.LinkLabel linkLabelCP;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelVisitOnline;
     }
 }

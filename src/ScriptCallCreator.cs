@@ -58,9 +58,9 @@ namespace BriveRa
 
         private GroupBox groupForging;
 
-        private Button button4;
+        private Button buttonGenerate;
 
-        private Button button5;
+        private Button buttonClose;
 
         private ToolTip toolTip;
 
@@ -223,8 +223,8 @@ namespace BriveRa
             this.checkEnchanting = new System.Windows.Forms.CheckBox();
             this.checkExtracting = new System.Windows.Forms.CheckBox();
             this.checkForging = new System.Windows.Forms.CheckBox();
-            this.button4 = new System.Windows.Forms.Button();
-            this.button5 = new System.Windows.Forms.Button();
+            this.buttonGenerate = new System.Windows.Forms.Button();
+            this.buttonClose = new System.Windows.Forms.Button();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.groupForging.SuspendLayout();
             this.groupAbility.SuspendLayout();
@@ -390,35 +390,35 @@ namespace BriveRa
             this.checkForging.UseVisualStyleBackColor = true;
             this.checkForging.CheckedChanged += new System.EventHandler(this.checkForge_CheckChanged);
             // 
-            // button4
+            // buttonGenerate
             // 
-            this.button4.Location = new System.Drawing.Point(339, 265);
-            this.button4.Name = "button4";
-            this.button4.Size = new System.Drawing.Size(75, 23);
-            this.button4.TabIndex = 8;
-            this.button4.Text = "Generate";
-            this.toolTip.SetToolTip(this.button4, "Generate and display script call");
-            this.button4.UseVisualStyleBackColor = true;
-            this.button4.Click += new System.EventHandler(this.buttonGenerate_Click);
+            this.buttonGenerate.Location = new System.Drawing.Point(339, 265);
+            this.buttonGenerate.Name = "buttonGenerate";
+            this.buttonGenerate.Size = new System.Drawing.Size(75, 23);
+            this.buttonGenerate.TabIndex = 8;
+            this.buttonGenerate.Text = "Generate";
+            this.toolTip.SetToolTip(this.buttonGenerate, "Generate and display script call");
+            this.buttonGenerate.UseVisualStyleBackColor = true;
+            this.buttonGenerate.Click += new System.EventHandler(this.buttonGenerate_Click);
             // 
-            // button5
+            // buttonClose
             // 
-            this.button5.Location = new System.Drawing.Point(420, 265);
-            this.button5.Name = "button5";
-            this.button5.Size = new System.Drawing.Size(75, 23);
-            this.button5.TabIndex = 9;
-            this.button5.Text = "Close";
-            this.toolTip.SetToolTip(this.button5, "Return to previous screen");
-            this.button5.UseVisualStyleBackColor = true;
-            this.button5.Click += new System.EventHandler(this.buttonClose_Click);
+            this.buttonClose.Location = new System.Drawing.Point(420, 265);
+            this.buttonClose.Name = "buttonClose";
+            this.buttonClose.Size = new System.Drawing.Size(75, 23);
+            this.buttonClose.TabIndex = 9;
+            this.buttonClose.Text = "Close";
+            this.toolTip.SetToolTip(this.buttonClose, "Return to previous screen");
+            this.buttonClose.UseVisualStyleBackColor = true;
+            this.buttonClose.Click += new System.EventHandler(this.buttonClose_Click);
             // 
             // ScriptCallCreator
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(506, 298);
-            this.Controls.Add(this.button5);
-            this.Controls.Add(this.button4);
+            this.Controls.Add(this.buttonClose);
+            this.Controls.Add(this.buttonGenerate);
             this.Controls.Add(this.groupAbility);
             this.Controls.Add(this.groupForging);
             this.Name = "ScriptCallCreator";
